@@ -38,8 +38,7 @@ namespace Kiosco3190
 			// 
 			// web1
 			// 
-			this.web1.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-			            | System.Windows.Forms.AnchorStyles.Right));
+			this.web1.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left));
 			this.web1.Location = new System.Drawing.Point(0, 0);
 			this.web1.Name = "web1";
 			this.web1.Size = new System.Drawing.Size(500, 440);

@@ -211,6 +211,7 @@ namespace Kiosco3190
 				_l2.BackColor=Color.White;
 				_l2.TextAlign=ContentAlignment.TopCenter;
 				panelDatos.Controls.Add(_l2);
+				lblDescripcion=_l2;
 				panelDatos.Refresh();
 			}
 			catch(Exception ex)
@@ -369,7 +370,7 @@ namespace Kiosco3190
 								// file leaves that picture out without notice.
 								if(File.Exists(GetAppPath()+"\\"+_rutaimagen))
 								{
-									_pic.Image=new Bitmap(GetAppPath()+"\\"+_rutaimagen);
+									_pic.Image=new Bitmap(Path.Combine(GetAppPath(),_rutaimagen));
 									panelDatos.Controls.Add(_pic);
 								}
 							}
@@ -484,6 +485,7 @@ namespace Kiosco3190
 				_l2.BackColor=Color.White;
 				_l2.TextAlign=ContentAlignment.TopCenter;
 				panelDatos.Controls.Add(_l2);
+				lblDescripcion=_l2;
 				panelDatos.Refresh();
 				// Restarts the idle timer so the message clears after three seconds.
 				_timer.Enabled=true;
