@@ -77,7 +77,7 @@ namespace Kiosco3190.Tests
 					_ctx.Response.ContentLength64=_b.Length;
 					_ctx.Response.OutputStream.Write(_b,0,_b.Length);
 					_ctx.Response.Close();
-				}).Start();
+				}) {IsBackground=true}.Start();
 			}
 		}
 
@@ -94,6 +94,7 @@ namespace Kiosco3190.Tests
 		public void Inicio_MuestraConsulteAquiConLosParametrosDelConfig()
 		{
 			Global.TiempoExposicion=0;
+			Global.MuestraVideo=true;
 			using(frmMain _form=new frmMain())
 			{
 				_form.Show();
