@@ -196,6 +196,7 @@ namespace Kiosco3190
 						_pb=(PictureBox)_c;							
 					}
 				}
+				LiberarControles(_pb);
 				panelDatos.Controls.Clear();
 				if(_pb!=null)panelDatos.Controls.Add(_pb);
 				Label _l2=new Label();
@@ -217,6 +218,24 @@ namespace Kiosco3190
 			catch(Exception ex)
 			{
 				GrabaLog("LimpiarDatos - "+ex.Message.ToString());
+			}
+		}
+
+		/// <summary>
+		/// Disposes every control in the panel but the one kept, and the pictures' bitmaps, so
+		/// their handles and image files are released.
+		/// </summary>
+		private void LiberarControles(Control _conservar)
+		{
+			for(int _i=panelDatos.Controls.Count-1;_i>=0;_i--)
+			{
+				Control _c=panelDatos.Controls[_i];
+				if(_c!=_conservar)
+				{
+					Image _imagen=(_c is PictureBox)?((PictureBox)_c).Image:null;
+					_c.Dispose();
+					if(_imagen!=null)_imagen.Dispose();
+				}
 			}
 		}
 
@@ -278,6 +297,7 @@ namespace Kiosco3190
 				lblDescripcion.Text="";
 				lblDescripcion.Refresh();
 				// Unlike the reset, this removes pictures too before the reply is drawn.
+				LiberarControles(null);
 				panelDatos.Controls.Clear();
 				GrabaLog("respuesta="+_resp);
 				if(_resp=="")
@@ -472,6 +492,7 @@ namespace Kiosco3190
 						_pb=(PictureBox)_c;							
 					}
 				}
+				LiberarControles(_pb);
 				panelDatos.Controls.Clear();
 				if(_pb!=null)panelDatos.Controls.Add(_pb);
 				Label _l2=new Label();

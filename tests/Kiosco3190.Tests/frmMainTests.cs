@@ -51,7 +51,7 @@ namespace Kiosco3190.Tests
 		}
 
 		/// <summary>
-		/// Answers one SOAP request on loopback with the given reply, and keeps the request and
+		/// Answers each SOAP request on loopback with the given reply, and keeps the request and
 		/// the message on screen while it was answered.
 		/// </summary>
 		class Respondedor
@@ -69,14 +69,17 @@ namespace Kiosco3190.Tests
 				_listener.Start();
 				new Thread(()=>
 				{
-					HttpListenerContext _ctx=_listener.GetContext();
-					Peticion=new StreamReader(_ctx.Request.InputStream).ReadToEnd();
-					TextoEnPantalla=Panel(Form).Controls["lblDescripcion"].Text;
-					byte[] _b=Encoding.UTF8.GetBytes("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><ConsultaResponse xmlns=\"http://tempuri.org/\"><ConsultaResult>"+SecurityElement.Escape(respuesta)+"</ConsultaResult></ConsultaResponse></soap:Body></soap:Envelope>");
-					_ctx.Response.ContentType="text/xml; charset=utf-8";
-					_ctx.Response.ContentLength64=_b.Length;
-					_ctx.Response.OutputStream.Write(_b,0,_b.Length);
-					_ctx.Response.Close();
+					while(true)
+					{
+						HttpListenerContext _ctx=_listener.GetContext();
+						Peticion=new StreamReader(_ctx.Request.InputStream).ReadToEnd();
+						TextoEnPantalla=Panel(Form).Controls["lblDescripcion"].Text;
+						byte[] _b=Encoding.UTF8.GetBytes("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><ConsultaResponse xmlns=\"http://tempuri.org/\"><ConsultaResult>"+SecurityElement.Escape(respuesta)+"</ConsultaResult></ConsultaResponse></soap:Body></soap:Envelope>");
+						_ctx.Response.ContentType="text/xml; charset=utf-8";
+						_ctx.Response.ContentLength64=_b.Length;
+						_ctx.Response.OutputStream.Write(_b,0,_b.Length);
+						_ctx.Response.Close();
+					}
 				}) {IsBackground=true}.Start();
 			}
 		}
@@ -148,6 +151,17 @@ namespace Kiosco3190.Tests
 				Assert.Equal(ContentAlignment.TopRight,_l.TextAlign);
 				Assert.IsType<PictureBox>(Panel(_form).Controls["picLogo1"]);
 				Assert.Equal(2,Panel(_form).Controls.Count);
+				// The idle prompt returns after three seconds, and the next lookup disposes the
+				// last reply's controls and its picture's bitmap.
+				PictureBox _pic=(PictureBox)Panel(_form).Controls["picLogo1"];
+				Image _bmp=_pic.Image;
+				DateTime _fin=DateTime.Now.AddSeconds(3.5);
+				while(DateTime.Now<_fin)Application.DoEvents();
+				Assert.Equal("Consulte aquí",Panel(_form).Controls["lblDescripcion"].Text);
+				Escanear(_form,"7790001000011");
+				Assert.True(_l.IsDisposed);
+				Assert.True(_pic.IsDisposed);
+				Assert.Throws<ArgumentException>(()=>_bmp.Width);
 			}
 			File.Delete(_imagen);
 		}
