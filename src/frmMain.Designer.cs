@@ -17,7 +17,7 @@ namespace Kiosco3190
 			}
 			base.Dispose(disposing);
 		}
-		#region Required designer variable.
+		#region Windows Form Designer generated code
 
 		
 		private void InitializeComponent () 
