@@ -202,7 +202,7 @@ namespace Kiosco3190
 				Label _l2=new Label();
 				// The prompt sits just above the vertical middle, so a 400-pixel panel puts it at
 				// y=160.
-				_l2.Location=new Point(0,(int)(panelDatos.Height/2)-40);
+				_l2.Location=new Point(0,panelDatos.Height/2-40);
 				_l2.Name="lblDescripcion";
 				_l2.Text="Consulte aquí";
 				_l2.Width=panelDatos.Width;
@@ -496,7 +496,7 @@ namespace Kiosco3190
 				panelDatos.Controls.Clear();
 				if(_pb!=null)panelDatos.Controls.Add(_pb);
 				Label _l2=new Label();
-				_l2.Location=new Point(0,(int)(panelDatos.Height/2)-40);
+				_l2.Location=new Point(0,panelDatos.Height/2-40);
 				_l2.Name="lblDescripcion";
 				_l2.Text=mensaje;
 				_l2.Width=panelDatos.Width;
