@@ -264,7 +264,7 @@ namespace Kiosco3190
 				GrabaLog("frmMain_Load - "+ex.Message);
 			}
 		}
-		private void MostrarDatosProducto(string _codigo)
+		private void MostrarDatosProducto(string codigo)
 		{
 			try
 			{
@@ -280,7 +280,7 @@ namespace Kiosco3190
 				string _pet="";
 					_pet="<Consulta>";
 					_pet=_pet+"<Identificacion>";
-					_pet=_pet+_codigo;
+					_pet=_pet+codigo;
 					_pet=_pet+"</Identificacion>";
 					_pet=_pet+"</Consulta>";
 
@@ -413,11 +413,11 @@ namespace Kiosco3190
 		/// <summary>
 		/// Returns 0 for missing or non-numeric text, so absent sizes and positions become 0.
 		/// </summary>
-		private int cInt(string p)
+		private int cInt(string texto)
 		{
 			try
 			{
-				return(Convert.ToInt32(p));
+				return(Convert.ToInt32(texto));
 			}
 			catch(Exception ex)
 			{
